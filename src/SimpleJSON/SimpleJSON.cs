@@ -255,7 +255,7 @@ namespace SimpleJSON
             {
                 if (tmp.Length > 3)
                     tmp += ", ";
-                tmp += "\n" + s + string.Format("\"{0}\"", N.Key);
+                tmp += "\n" + s + string.Format("\"{0}\"", JSONNode.Escape(N.Key));
                 tmp += ": " + N.Value.ToJSON(prefix + 1);
             }
             tmp += "\n" + s + "}";
