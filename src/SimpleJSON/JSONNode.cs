@@ -119,53 +119,37 @@ namespace SimpleJSON
             SkipWhite(aJSON, ref i);
             if (i >= aJSON.Length)
                 throw new Exception("JSON Parse: unexpected end");
-            if (aJSON[i] == '{')
+            if (aJSON[i] == '{' || aJSON[i] == '[')
             {
-                JSONClass obj = new JSONClass();
+                // an object's members are set under their keys; an array's string indexer appends
+                bool isObject = aJSON[i] == '{';
+                char close = isObject ? '}' : ']';
+                JSONNode container = isObject ? (JSONNode)new JSONClass() : new JSONArray();
                 i++;
                 SkipWhite(aJSON, ref i);
-                if (aJSON[i] == '}')
+                if (i < aJSON.Length && aJSON[i] == close)
                 {
                     i++;
-                    return obj;
+                    return container;
                 }
                 while (true)
                 {
-                    SkipWhite(aJSON, ref i);
-                    string key = ParseString(aJSON, ref i);
-                    SkipWhite(aJSON, ref i);
-                    Expect(aJSON, ref i, ':');
-                    obj[key] = ParseElement(aJSON, ref i);
-                    SkipWhite(aJSON, ref i);
-                    if (i < aJSON.Length && aJSON[i] == ',')
-                        i++;
-                    else
+                    string key = "";
+                    if (isObject)
                     {
-                        Expect(aJSON, ref i, '}');
-                        return obj;
+                        SkipWhite(aJSON, ref i);
+                        key = ParseString(aJSON, ref i);
+                        SkipWhite(aJSON, ref i);
+                        Expect(aJSON, ref i, ':');
                     }
-                }
-            }
-            if (aJSON[i] == '[')
-            {
-                JSONArray array = new JSONArray();
-                i++;
-                SkipWhite(aJSON, ref i);
-                if (aJSON[i] == ']')
-                {
-                    i++;
-                    return array;
-                }
-                while (true)
-                {
-                    array.Add("", ParseElement(aJSON, ref i));
+                    container[key] = ParseElement(aJSON, ref i);
                     SkipWhite(aJSON, ref i);
                     if (i < aJSON.Length && aJSON[i] == ',')
                         i++;
                     else
                     {
-                        Expect(aJSON, ref i, ']');
-                        return array;
+                        Expect(aJSON, ref i, close);
+                        return container;
                     }
                 }
             }
