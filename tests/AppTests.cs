@@ -85,6 +85,15 @@ public class AppTests : IDisposable
         Panel<PanelLogin>().login();
     }
 
+    // returns the panel's message
+    private Text Recover(string email)
+    {
+        game.showPanel("recover");
+        Type("panelRecover/content/popupRecover/email", email);
+        Panel<PanelRecover>().recover();
+        return Find("panelRecover/content/popupRecover/error").GetComponent<Text>();
+    }
+
     private void NoServer()
     {
         game.apiURL = "http://127.0.0.1:" + FreePort() + "/";
@@ -210,10 +219,7 @@ public class AppTests : IDisposable
     public void Recover_RegisteredEmail_SendsANewPassword()
     {
         RegisterUser();
-        game.showPanel("recover");
-        Type("panelRecover/content/popupRecover/email", "mario@example.com");
-        Panel<PanelRecover>().recover();
-        Text error = Find("panelRecover/content/popupRecover/error").GetComponent<Text>();
+        Text error = Recover("mario@example.com");
         Assert.Equal("Una nuova password è stata inviata", error.text);
         Assert.Equal(Color.white, error.color);
     }
@@ -221,10 +227,7 @@ public class AppTests : IDisposable
     [Fact]
     public void Recover_UnknownEmail_ShowsTheServerTextInRed()
     {
-        game.showPanel("recover");
-        Type("panelRecover/content/popupRecover/email", "nobody@example.com");
-        Panel<PanelRecover>().recover();
-        Text error = Find("panelRecover/content/popupRecover/error").GetComponent<Text>();
+        Text error = Recover("nobody@example.com");
         Assert.Equal("Email non registrata", error.text);
         Assert.Equal(Color.red, error.color);
     }
