@@ -149,6 +149,12 @@ public class GameControl : MonoBehaviour
 					GameObject.Find("/mainCamera/canvas/panelRegister/content/popupRegister/error").GetComponent<Text>().text = "Errore di connessione.";
 					
 			}
+			if (selectedPanel.Equals ("recover")) {
+					// update errorMessage
+					Text error = GameObject.Find("/mainCamera/canvas/panelRecover/content/popupRecover/error").GetComponent<Text>();
+					error.color = Color.red;
+					error.text = "Errore di connessione.";
+			}
 	}
 
 	// recover

@@ -46,16 +46,16 @@ public class PanelArchivio:MainPanel {
 	private void doLoadPronostici(WWW data)
 	{
 		var N=JSON.Parse(data.text);		
+		//prima rimuovo tutti i pogli
+		GameObject[] objs=GameObject.FindGameObjectsWithTag("auto");
+		foreach(GameObject obj in objs)
+		{
+			GameObject.DestroyImmediate(obj);	
+		}
 		if(N["status"].Value.Equals("ok") && N["npronostici"].AsInt>0)
 		{
 			int npronostici=N["npronostici"].AsInt;
 			GameObject prefab=(GameObject)Resources.Load("prefabs/pronostico2");
-			//prima rimuovo tutti i pogli
-			GameObject[] objs=GameObject.FindGameObjectsWithTag("auto");
-			foreach(GameObject obj in objs)
-			{
-				GameObject.DestroyImmediate(obj);	
-			}
 			//generazione lista
 			for(int i=0;i<npronostici;i++)
 			{				

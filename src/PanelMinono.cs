@@ -25,7 +25,7 @@ public class PanelMinono:MainPanel {
 	}
 	public void email()
 	{
-		Application.OpenURL ("mailto://info@tips.example");	
+		Application.OpenURL ("mailto:info@tips.example");	
 	}
 
 	

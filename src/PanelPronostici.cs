@@ -90,6 +90,14 @@ public class PanelPronostici : MainPanel {
     // recupero l'oggetto json
     JSONNode json = JSON.Parse(data.text);
         
+    // elimino tutti gli oggetti generati automaticamente
+    GameObject[] objectList = GameObject.FindGameObjectsWithTag("auto");
+    // Removes rows from the previous load; without this each visit would append duplicates. It
+    // matches every object tagged "auto" in the scene, not only this panel's.
+    foreach (GameObject go in objectList) {
+      GameObject.DestroyImmediate(go);
+    } // foreach
+    
     // verifico se ci sono errori
     if (json["status"].Value.Equals("ok") && json["npronostici"].AsInt > 0) {
       
@@ -98,14 +106,6 @@ public class PanelPronostici : MainPanel {
       
       // template
       GameObject template = (GameObject)Resources.Load("prefabs/pronostico");
-      
-      // elimino tutti gli oggetti generati automaticamente
-      GameObject[] objectList = GameObject.FindGameObjectsWithTag("auto");
-      // Removes rows from the previous load; without this each visit would append duplicates. It
-      // matches every object tagged "auto" in the scene, not only this panel's.
-      foreach (GameObject go in objectList) {
-        GameObject.DestroyImmediate(go);
-      } // foreach
       
       // ciclo su json per aggiungere i pronostici
       for (int i = 0; i < numPronostici; i++)  {

@@ -353,18 +353,24 @@ public class AppTests : IDisposable
     }
 
     [Fact]
-    public void NoForecasts_ShowTheNotices()
+    public void NoForecasts_ShowTheNoticesAndRemoveTheOldRows()
     {
         string empty = Path.GetTempFileName();
         File.WriteAllText(empty, "[]");
         int port = FreePort();
         otherServer = new ApiServer(port, empty);
         otherServer.Start();
-        game.apiURL = "http://127.0.0.1:" + port + "/";
         game.showPanel("pronostici");
+        game.apiURL = "http://127.0.0.1:" + port + "/";
+        Panel<PanelPronostici>().loadPronostici();
         Assert.True(Find("panelPronostici/content/txtNoForecast").activeSelf);
+        Assert.Empty(Rows("panelPronostici"));
+        game.apiURL = url;
         game.showPanel("archivio");
+        game.apiURL = "http://127.0.0.1:" + port + "/";
+        Panel<PanelArchivio>().loadPronostici();
         Assert.True(Find("panelArchivio/content/txtNoArchive").activeSelf);
+        Assert.Empty(Rows("panelArchivio"));
     }
 
     [Fact]
@@ -385,7 +391,7 @@ public class AppTests : IDisposable
         {
             Console.SetOut(console);
         }
-        Assert.Equal(new[] { "OpenURL https://twitter.com/exampletips", "OpenURL http://www.facebook.com/exampletips", "OpenURL http://www.tips.example", "OpenURL mailto://info@tips.example" },
+        Assert.Equal(new[] { "OpenURL https://twitter.com/exampletips", "OpenURL http://www.facebook.com/exampletips", "OpenURL http://www.tips.example", "OpenURL mailto:info@tips.example" },
             output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
     }
 }
