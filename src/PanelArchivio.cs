@@ -59,7 +59,7 @@ public class PanelArchivio:MainPanel {
 			//generazione lista
 			for(int i=0;i<npronostici;i++)
 			{				
-				GameObject p2=(GameObject)GameObject.Instantiate<GameObject>(prefab);
+				GameObject p2=GameObject.Instantiate<GameObject>(prefab);
 				p2.transform.SetParent( GameObject.Find("/mainCamera/canvas/panelArchivio/content").GetComponent<Transform>(),false);
 				p2.tag="auto";
 				p2.SetActive(true);

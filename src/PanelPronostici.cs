@@ -111,10 +111,10 @@ public class PanelPronostici : MainPanel {
       for (int i = 0; i < numPronostici; i++)  {
         
         // instanzio l'oggetto
-        GameObject copy = (GameObject)Instantiate(template);
+        GameObject copy = Instantiate(template);
         
         // letto da json
-        copy.transform.SetParent((Transform)GameObject.Find("/mainCamera/canvas/panelPronostici/content").GetComponent<Transform>(), false);
+        copy.transform.SetParent(GameObject.Find("/mainCamera/canvas/panelPronostici/content").GetComponent<Transform>(), false);
         // The tag is what lets the next load find and destroy this row.
         copy.tag = "auto";
         copy.SetActive(true);

@@ -124,7 +124,7 @@ namespace SimpleJSON
                 // an object's members are set under their keys; an array's string indexer appends
                 bool isObject = aJSON[i] == '{';
                 char close = isObject ? '}' : ']';
-                JSONNode container = isObject ? (JSONNode)new JSONClass() : new JSONArray();
+                JSONNode container = isObject ? new JSONClass() : new JSONArray();
                 i++;
                 SkipWhite(aJSON, ref i);
                 if (i < aJSON.Length && aJSON[i] == close)
