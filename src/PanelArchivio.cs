@@ -10,7 +10,6 @@ public class PanelArchivio:MainPanel {
 	}
 	public void OnEnable ()
 	{
-		GameControl gameControl=GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
 		GameObject.Find("/mainCamera/canvas/panelArchivio/content/txtNoArchive").SetActive(false);
 		loadPronostici ();
 	}

@@ -87,12 +87,8 @@ public class PanelModify:MainPanel
 		{	
 			GameControl gameControl=GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
 			string name=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/name").GetComponent<InputField>().text;
-			string email=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/email").GetComponent<InputField>().text;
 			string newpassword1=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/password1").GetComponent<InputField>().text;
-			string newpassword2=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/password2").GetComponent<InputField>().text;		
-			bool terms=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/chkPrivacy").GetComponent<Toggle>().isOn;
 			bool newsletter=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/chkNewsletter").GetComponent<Toggle>().isOn;
-			string oldpassword=GameObject.Find ("/mainCamera/canvas/panelModify/content/popupModify/oldpassword").GetComponent<InputField>().text;
 			//aggiorno i dateni in memoria
 			gameControl.username=name;
 			gameControl.newsletter=newsletter?"y":"n";

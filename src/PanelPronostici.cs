@@ -19,9 +19,6 @@ public class PanelPronostici : MainPanel {
   /// </summary>
   public void OnEnable () {
         
-    // referenza oggetto
-    GameControl g = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
-            
     // reset popup
     GameObject.Find("/mainCamera/canvas/panelPronostici/content/txtNoForecast").SetActive(false);
             
