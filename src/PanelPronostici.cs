@@ -36,10 +36,10 @@ public class PanelPronostici : MainPanel {
   public void loadPronostici () {
         
     // referenza oggetto
-    GameControl g = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
+    GameControl gameControl = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
         
     // url
-    string url = g.apiURL + "pronostici.php";
+    string url = gameControl.apiURL + "pronostici.php";
 
     // creo una form da postare
     WWWForm form = new WWWForm();

@@ -54,13 +54,13 @@ public class PanelRecover : MainPanel {
   public void recover () {
         
     // referenza oggetto
-    GameControl g = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
+    GameControl gameControl = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
 
     // recupero i campi
     string _email = GameObject.Find("/mainCamera/canvas/panelRecover/content/popupRecover/email").GetComponent<InputField>().text;
 
     // lancio il recupero
-    g.recover(_email);
+    gameControl.recover(_email);
         
   }
 

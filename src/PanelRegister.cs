@@ -62,7 +62,7 @@ public class PanelRegister : MainPanel {
   public void register () {
         
     // referenza oggetto
-    GameControl g = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
+    GameControl gameControl = GameObject.Find("/scripts/gameControl").GetComponent<GameControl>();
 
     // recupero i campi
     string _name = GameObject.Find("/mainCamera/canvas/panelRegister/content/popupRegister/name").GetComponent<InputField>().text;
@@ -76,7 +76,7 @@ public class PanelRegister : MainPanel {
 
 
     // si lancia la registrazione
-    g.register(_name, _email, _password, _password2, _privacy, _newsletter); 
+    gameControl.register(_name, _email, _password, _password2, _privacy, _newsletter); 
 
     
   }
