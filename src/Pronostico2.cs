@@ -62,9 +62,9 @@ public class Pronostico2 : MonoBehaviour
 		// set outcome
 		public void setOutcome (string s)
 		{
-				Transform flag = this.gameObject.transform.Find ("header/outcome");
+				Transform outcome = this.gameObject.transform.Find ("header/outcome");
 				Sprite result = (Sprite)Resources.Load ("images/" + s, typeof(Sprite));
-				flag.GetComponent<UnityEngine.UI.Image>().sprite = result;
+				outcome.GetComponent<UnityEngine.UI.Image>().sprite = result;
 		}
 		
 		// set home logo
